@@ -105,6 +105,13 @@ public static class Program
 		Console.WriteLine("no active script has " + method);
 	}
 
+	/// <summary>The active children, with theirs in brackets, to the given depth.</summary>
+	static string Shown(Transform t, int depth)
+	{
+		return string.Join(", ", Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.gameObject.activeSelf)
+			.Select(c => c.name + (depth > 1 && c.childCount > 0 ? " (" + Shown(c, depth - 1) + ")" : "")));
+	}
+
 	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
 	static void Show()
@@ -114,8 +121,7 @@ public static class Program
 			Console.WriteLine(Path(go.transform) + ": " + go.GetComponent<Text>().text);
 		GameObject canvas = GameObject.Find("Canvas");
 		if (canvas != null)
-			Console.WriteLine("on screen: " + string.Join(", ", Enumerable.Range(0, canvas.transform.childCount)
-				.Select(canvas.transform.GetChild).Where(c => c.gameObject.activeSelf).Select(c => c.name)));
+			Console.WriteLine("on screen: " + Shown(canvas.transform, 3));
 		GameObject player = GameObject.FindWithTag("Player");
 		if (player == null) return;
 		Console.WriteLine("player: " + player.transform.position + ", holding slot " + WeaponManager.currentIndexWeapon);

@@ -50,7 +50,8 @@ namespace UnityEngine
 		public static int height { get { return 480; } }
 	}
 
-	/// <summary>In memory; Save writes them to the file that Open named, which Open reads back.</summary>
+	/// <summary>In memory; Save writes them to the file that Open named (none: kept in memory only),
+	/// which Open reads back.</summary>
 	public static class PlayerPrefs
 	{
 		static readonly SortedDictionary<string, int> prefs = new SortedDictionary<string, int>();
@@ -60,7 +61,7 @@ namespace UnityEngine
 		{
 			file = path;
 			prefs.Clear();
-			if (File.Exists(path))
+			if (path != null && File.Exists(path))
 				foreach (string[] kv in File.ReadAllLines(path).Select(l => l.Split('=')).Where(kv => kv.Length == 2))
 					prefs[kv[0]] = int.Parse(kv[1]);
 		}
@@ -72,7 +73,6 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { prefs[key] = value; }
-		public static void DeleteAll() { prefs.Clear(); }
 
 		public static void Save()
 		{

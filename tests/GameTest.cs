@@ -19,7 +19,13 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		PlayerPrefs.DeleteAll();
+		Restart(null);
+	}
+
+	/// <summary>A new start of the game, on the prefs saved in the file (none: empty prefs).</summary>
+	protected void Restart(string prefsFile)
+	{
+		PlayerPrefs.Open(prefsFile);
 		typeof(StaticManager).GetField("ins", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		StaticManager.myIAP = null;
 		StaticManager.currentMapIndex = 0;
@@ -53,6 +59,11 @@ public abstract class GameTest : IDisposable
 	{
 		string[] names = path.Split('/');
 		return names.Skip(1).Aggregate(GameObject.Find(names[0]).transform, (t, n) => t.Find(n));
+	}
+
+	protected static T Script<T>() where T : MonoBehaviour
+	{
+		return Engine.objects.SelectMany(g => g.GetComponents<T>()).First();
 	}
 
 	protected static string Text(string path) { return At(path).GetComponent<Text>().text; }
