@@ -138,9 +138,7 @@ public class CNController : MonoBehaviour,IMyAction
             float inputX = locs.x;
             float inputZ = locs.y;
 
-			// isMoving is set only when both stick axes are nonzero, so pure forward or sideways
-			// input keeps the idle animation and no footsteps.
-			if(inputX != 0f && inputZ != 0f){
+			if(inputX != 0f || inputZ != 0f){
                 isMoving = true;
 			}else{
                 isMoving = false;
@@ -354,6 +352,7 @@ public class CNController : MonoBehaviour,IMyAction
                 PlayerPrefs.SetInt("numEmergency", StaticManager.numEmergency);
                 PlayerPrefs.Save();
                 textHPInc.text = "" + StaticManager.numEmergency;
+                textCoins.text = "" + StaticManager.coins;
 
                 showToast("+1 Emergency!");
             }
@@ -380,6 +379,7 @@ public class CNController : MonoBehaviour,IMyAction
                 PlayerPrefs.SetInt("numEmergency", StaticManager.numEmergency);
                 PlayerPrefs.Save();
                 textHPInc.text = "" + StaticManager.numEmergency;
+                textCoins.text = "" + StaticManager.coins;
 
                 showToast("+1 Emergency!");
             }
@@ -550,10 +550,8 @@ public class CNController : MonoBehaviour,IMyAction
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
 
-                    // The grenade purchase raises the missile count but saves it under the
-                    // numGrenade key.
-                    StaticManager.numMissile++;
-                    PlayerPrefs.SetInt("numGrenade", StaticManager.numMissile);
+                    StaticManager.numGrenade++;
+                    PlayerPrefs.SetInt("numGrenade", StaticManager.numGrenade);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 

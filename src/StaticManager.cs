@@ -36,13 +36,14 @@ public class StaticManager{
 	
 
 	/// <summary>
-	/// Every call, not only the first, resets score to 0 and level to 1 and reloads coins and
-	/// levelPass from PlayerPrefs. Purchasing is set up only once, when myIAP is still null.
+	/// Only the first call sets score to 0 and level to 1 and loads coins and levelPass from
+	/// PlayerPrefs. Purchasing is set up only once, when myIAP is still null.
 	/// </summary>
 	public static StaticManager getInstance (){
-		if(ins == null) {
-			ins = new StaticManager();
+		if(ins != null) {
+			return ins;
 		}
+		ins = new StaticManager();
 		score = 0;
 		// The 25000 default applies only while no "coins" key has been saved.
 		coins = PlayerPrefs.GetInt("coins", 25000);
