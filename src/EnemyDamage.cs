@@ -31,7 +31,7 @@ public class EnemyDamage : MonoBehaviour
 	/// <summary>
 	/// Several hits can land in one frame, before Destroy takes effect; the enemy dies once.
 	/// </summary>
-	public void ApplyDamage(int dam)
+	void ApplyDamage(int dam)
 	{
 		if (health <= 0) return;
 		health -= dam;
@@ -41,12 +41,12 @@ public class EnemyDamage : MonoBehaviour
 		CNController.textEnemy.text = "Enemy : " + StaticManager.numEnemy;
 	}
 
-	public void damage(int dam)
+	void damage(int dam)
 	{
 		ApplyDamage(dam);
 	}
 
-	public void stopAttack()
+	void stopAttack()
 	{
 		attacking = false;
 	}

@@ -66,6 +66,20 @@ public abstract class GameTest : IDisposable
 		return Engine.objects.SelectMany(g => g.GetComponents<T>()).First();
 	}
 
+	protected static Transform Player { get { return GameObject.FindWithTag("Player").transform; } }
+
+	protected static void StopSpawning() { Script<SpawEnemy>().enabled = false; }
+
+	/// <summary>An enemy straight ahead of the player; one that stays put has no agent.</summary>
+	protected static GameObject Enemy(float x, float z, bool stays = true)
+	{
+		GameObject e = UnityEngine.Object.Instantiate(Script<SpawEnemy>().objectGen1, new Vector3(x, 1, z), Quaternion.identity);
+		e.GetComponent<UnityEngine.AI.NavMeshAgent>().enabled = !stays;
+		return e;
+	}
+
+	protected int Count(string line) { return log.Count(l => l == line); }
+
 	protected static string Text(string path) { return At(path).GetComponent<Text>().text; }
 	protected static bool Shown(string path) { return At(path).gameObject.activeInHierarchy; }
 }
