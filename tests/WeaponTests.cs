@@ -79,6 +79,7 @@ public class WeaponTests : GameTest
 		Assert.Equal(4, StaticManager.numBulletShotGun);
 		Do("hold fire 0.2");
 		Assert.True(enemy == null);
+		Assert.Equal("Enemy : 4", Text("Canvas/Hub/TextEnemy"));
 	}
 
 	[Fact]
