@@ -75,7 +75,7 @@ namespace UnityEngine
 			return pendingOperation = new AsyncOperation();
 		}
 
-		static void WakeAll(GameObject go)
+		internal static void WakeAll(GameObject go)
 		{
 			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Wake(mb);
 		}
@@ -152,6 +152,15 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.ToString()); }
 		}
 
+		/// <summary>Sends to each object in turn; with RequireReceiver, no receiver on any is an error.</summary>
+		internal static void Send(IList<GameObject> targets, string name, object value, SendMessageOptions options)
+		{
+			bool found = false;
+			foreach (GameObject go in targets) found |= Send(go, name, value);
+			if (!found && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + name + " has no receiver on " + targets[0].name + "!");
+		}
+
 		/// <summary>Calls the named method on every script of the object, disabled ones too.</summary>
 		internal static bool Send(GameObject go, string name, object value)
 		{
@@ -185,7 +194,8 @@ namespace UnityEngine
 			r.wake = Time.now + (w == null ? 0 : w.seconds);
 		}
 
-		static List<T> Live<T>() where T : Behaviour
+		/// <summary>The components of that type on active scene objects, as they are now.</summary>
+		internal static List<T> Live<T>() where T : Component
 		{
 			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 		}

@@ -82,7 +82,7 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.Tree(this))
 			{
 				if (!value) foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>()) mb.routines.Clear();
-				else if (go.activeInHierarchy) foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Engine.Wake(mb);
+				else if (go.activeInHierarchy) Engine.WakeAll(go);
 			}
 		}
 
@@ -102,8 +102,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			if (!Engine.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
+			Engine.Send(new[] { this }, methodName, value, options);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -136,10 +135,9 @@ namespace UnityEngine
 		/// <summary>Calls the method on this object, then on each parent.</summary>
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
-			bool found = false;
-			for (Transform t = transform; t != null; t = t.parent) found |= Engine.Send(t.gameObject, methodName, value);
-			if (!found && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
+			List<GameObject> chain = new List<GameObject>();
+			for (Transform t = transform; t != null; t = t.parent) chain.Add(t.gameObject);
+			Engine.Send(chain, methodName, value, options);
 		}
 
 		/// <summary>The copy that Instantiate makes of this component.</summary>

@@ -65,11 +65,6 @@ namespace UnityEngine
 		static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
-		static List<Collider> All()
-		{
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).ToList();
-		}
-
 		static float Axis(Vector3 v, int i) { return i == 0 ? v.x : i == 1 ? v.y : v.z; }
 
 		/// <summary>The nearest box on the mask's layers that the ray enters within the distance;
@@ -79,7 +74,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 d = direction.normalized;
 			bool found = false;
-			foreach (Collider c in All().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
+			foreach (Collider c in Engine.Live<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0))
 			{
 				float near = 0, far = maxDistance;
 				int axis = -1;
@@ -110,7 +105,7 @@ namespace UnityEngine
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
-			return All().Where(c =>
+			return Engine.Live<Collider>().Where(c =>
 			{
 				Vector3 lo = c.Min, hi = c.Max;
 				Vector3 p = new Vector3(System.Math.Clamp(position.x, lo.x, hi.x), System.Math.Clamp(position.y, lo.y, hi.y), System.Math.Clamp(position.z, lo.z, hi.z));
@@ -133,8 +128,8 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			List<Collider> all = All();
-			foreach (Rigidbody rb in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+			List<Collider> all = Engine.Live<Collider>();
+			foreach (Rigidbody rb in Engine.Live<Rigidbody>())
 			{
 				if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f * dt, 0);
 				Collider own = rb.GetComponent<Collider>();
