@@ -80,8 +80,8 @@ public class MyBullet : MonoBehaviour
 				pooledObject2.SetActive(value: true);
 				pooledObject2.transform.position = mTransform.position;
 				pooledObject2.transform.rotation = Quaternion.identity;
-				collision.gameObject.SendMessage("damage", damage, SendMessageOptions.DontRequireReceiver);
 			}
+			collision.gameObject.SendMessage("damage", damage, SendMessageOptions.DontRequireReceiver);
 			base.gameObject.SetActive(value: false);
 		}
 		else

@@ -189,8 +189,8 @@ public class Pistol : MonoBehaviour
 						pooledObject2.SetActive(value: true);
 						pooledObject2.transform.position = point;
 						pooledObject2.transform.rotation = rot;
-						hitInfo.collider.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 					}
+					hitInfo.collider.SendMessage("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			base.transform.parent.GetComponent<AudioSource>().PlayOneShot(soundFire);
@@ -207,7 +207,7 @@ public class Pistol : MonoBehaviour
 			yield return new WaitForSeconds(0.3f);
 			isFiring = false;
 		}
-		StaticManager.canChangeWP = true;
+		StaticManager.canChangeWP = !draw;
 	}
 
 	private System.Collections.IEnumerator OutOfAmmo()
