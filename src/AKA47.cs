@@ -174,12 +174,12 @@ public class AKA47 : MonoBehaviour
         // Time.time, which ends the loop.
         while (nextFireTime < Time.time)
         {
-            // Weapon switching is blocked and unblocked in the same frame; it is only closed while
-            // the shot coroutine starts.
+            // Weapon switching is blocked while the shot coroutine starts, and opened again unless
+            // a draw still holds it.
             StaticManager.canChangeWP = false;
             StartCoroutine(fireOneBullet());
             nextFireTime = Time.time + fireRate;
-            StaticManager.canChangeWP = true;
+            StaticManager.canChangeWP = !draw;
         }
     }
 
@@ -235,6 +235,7 @@ public class AKA47 : MonoBehaviour
 
 
                     GameObject Bl = (GameObject)Instantiate(Blood, point, bulletRotation);
+                    Destroy(Bl, 1.2f);
                 }
             }
 

@@ -70,7 +70,7 @@ public class Knife : MonoBehaviour {
 					bulletImpact.transform.localPosition += 0.02f * hit.normal; 
 				}
 				if (hit.transform.tag == "Enemy") {
-					Instantiate(meleeHitEnemy, hitPoint, impactObjectRotation);
+					Destroy(Instantiate(meleeHitEnemy, hitPoint, impactObjectRotation), 1.2f);
 				}
 				// Damage goes to any collider in range, whatever its tag.
 				hit.collider.SendMessageUpwards("ApplyDamage", meleeDamage, SendMessageOptions.DontRequireReceiver);

@@ -109,7 +109,7 @@ public class ShotGun : MonoBehaviour
 	void fireSemi()
 	{
 
-		if (reloading) 
+		if (reloading || draw) 
 		{
 			return;
 		}
@@ -167,6 +167,7 @@ public class ShotGun : MonoBehaviour
 					// deliver 5 × 50 = 250.
 					hitray.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 					GameObject blood = (GameObject) Instantiate(Blood, pos, normalRotation);
+					Destroy(blood, 1.2f);
 				}
 			}
 		}

@@ -115,7 +115,7 @@ public class WeaponPistolAndScar : MonoBehaviour {
 			StaticManager.canChangeWP = false;
 			StartCoroutine(fireOneBullet());
 			nextFireTime = Time.time + fireRate;
-			StaticManager.canChangeWP = true;
+			StaticManager.canChangeWP = !draw;
 		}
 	}
 	
@@ -151,6 +151,7 @@ public class WeaponPistolAndScar : MonoBehaviour {
 			if (hit.transform.tag == "Enemy") {
 				hit.collider.SendMessageUpwards ("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 				var hitParticle = Instantiate (Blood, hitPoint, impactObjectRotation);
+				Destroy (hitParticle, 1.2f);
 			}
 		}
 

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		public static string scene;
 		public static Action<string> log = Console.WriteLine;
-		internal static readonly List<Object> destroyQueue = new List<Object>();
+		internal static readonly List<(Object obj, double at)> destroyQueue = new List<(Object obj, double at)>();
 		internal static KeyCode keyDown;
 		static bool loading;
 		static string pendingLoad;
@@ -242,8 +242,11 @@ namespace UnityEngine
 					GUI.turn = 0;
 					Call(mb, "OnGUI");
 				}
-			foreach (Object o in destroyQueue.ToList()) Kill(o);
-			destroyQueue.Clear();
+			foreach (var d in destroyQueue.Where(d => Time.now + 1e-5 >= d.at).ToList())
+			{
+				Kill(d.obj);
+				destroyQueue.Remove(d);
+			}
 			keyDown = KeyCode.None;
 			if (pendingLoad != null)
 			{

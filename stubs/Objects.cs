@@ -34,8 +34,8 @@ namespace UnityEngine
 			return Engine.Clone(original, t => { t.position = position; t.rotation = rotation; });
 		}
 
-		/// <summary>Takes effect at the end of the frame.</summary>
-		public static void Destroy(Object obj) { Engine.destroyQueue.Add(obj); }
+		/// <summary>Takes effect at the end of the frame, t seconds on.</summary>
+		public static void Destroy(Object obj, float t = 0f) { Engine.destroyQueue.Add((obj, Time.now + t)); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
