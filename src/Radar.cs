@@ -58,6 +58,7 @@ public class Radar : MonoBehaviour
 
     private void OnGUI()
     {
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, GUIsF);
         GUI.DrawTexture(new Rect(mapCenter.x - mapSize / 2, mapCenter.y - mapSize / 2, mapSize, mapSize),
             radarBackground);
         DrawBlipsForEnemies();
@@ -79,8 +80,8 @@ public class Radar : MonoBehaviour
         // Bearing from the centre object to the enemy, offset by the player's yaw so the map turns
         // with the player instead of pointing north.
         float angleToRotateAround = Mathf.Atan2(deltaX, deltaZ) * Mathf.Rad2Deg - 270 - centerObject.eulerAngles.y;
-        float blipX = distanceBetween * Mathf.Cos(angleToRotateAround*Mathf.Deg2Rad);
-        float blipY = distanceBetween*Mathf.Sin(angleToRotateAround*Mathf.Deg2Rad);
+        float blipX = distanceBetween * mapScale * Mathf.Cos(angleToRotateAround*Mathf.Deg2Rad);
+        float blipY = distanceBetween*mapScale*Mathf.Sin(angleToRotateAround*Mathf.Deg2Rad);
         // Enemies are drawn only within mapSize*2*mapScale world units; with the defaults (mapSize
         // 120, scale 0.3) that is 72.
         if (distanceBetween <= mapSize*2*mapScale)

@@ -98,7 +98,7 @@ namespace UnityEngine
 		static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
 	}
 
-	/// <summary>Only the 2D part that GUI.matrix needs: a turn about a pivot.</summary>
+	/// <summary>Only the 2D part that GUI.matrix needs: a scale, and a turn about a pivot.</summary>
 	public struct Matrix4x4
 	{
 		float m00, m01, m03, m10, m11, m13;
@@ -119,6 +119,15 @@ namespace UnityEngine
 		{
 			return new Vector2(m.m00 * v.x + m.m01 * v.y + m.m03, m.m10 * v.x + m.m11 * v.y + m.m13);
 		}
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		{
+			float r = q.eulerAngles.z * Mathf.Deg2Rad, c = Mathf.Cos(r), n = Mathf.Sin(r);
+			return new Matrix4x4 { m00 = s.x * c, m01 = -s.y * n, m10 = s.x * n, m11 = s.y * c, m03 = pos.x, m13 = pos.y };
+		}
+
+		/// <summary>How much the matrix stretches each axis.</summary>
+		internal Vector2 Stretch { get { return new Vector2(Mathf.Sqrt(m00 * m00 + m10 * m10), Mathf.Sqrt(m01 * m01 + m11 * m11)); } }
 
 		internal static Matrix4x4 TurnAbout(float angle, Vector2 p)
 		{

@@ -44,10 +44,11 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return Engine.keyDown == key; }
 	}
 
+	/// <summary>800x480 unless a test sets another size.</summary>
 	public static class Screen
 	{
-		public static int width { get { return 800; } }
-		public static int height { get { return 480; } }
+		public static int width = 800;
+		public static int height = 480;
 	}
 
 	/// <summary>In memory; Save writes them to the file that Open named (none: kept in memory only),
@@ -201,7 +202,15 @@ namespace UnityEngine
 		public static Matrix4x4 matrix = Matrix4x4.identity;
 		internal static float turn;
 
-		public static void DrawTexture(Rect position, Texture image) { draws.Add(new Draw { rect = position, texture = image, turn = turn }); }
+		/// <summary>Records where the texture lands on the screen: its centre moved by matrix, its size
+		/// stretched by it; a turn is kept apart.</summary>
+		public static void DrawTexture(Rect position, Texture image)
+		{
+			Vector2 c = matrix * new Vector2(position.x + position.width / 2, position.y + position.height / 2);
+			Vector2 s = matrix.Stretch;
+			float w = position.width * s.x, h = position.height * s.y;
+			draws.Add(new Draw { rect = new Rect(c.x - w / 2, c.y - h / 2, w, h), texture = image, turn = turn });
+		}
 	}
 
 	public static class GUIUtility

@@ -32,6 +32,8 @@ public abstract class GameTest : IDisposable
 		WeaponManager.currentIndexWeapon = 0;
 		CNMouseLook.fireRateValue = 0;
 		Time.timeScale = 1;
+		Screen.width = 800;
+		Screen.height = 480;
 		Store.answersPaid = false;
 		UnityEngine.Random.InitState(1);
 		Engine.log = log.Add;

@@ -152,21 +152,30 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
-	public void RadarShowsEnemiesInRangeAtTheirBearingAndTurnsTheCompass()
+	public void RadarScalesToTheScreenAndShowsEnemiesInRangeInsideItsCircleAtTheirBearing()
 	{
+		Screen.width = 1600;
+		Screen.height = 960;
 		ToLevel();
 		StopSpawning();
-		Enemy(0, 10);
+		Enemy(0, 70);
 		Enemy(0, 80);
 		Do("wait 0.02");
 		Assert.Equal(new[] { "radarBackground", "blipChasing", "compassBackground" }, GUI.draws.Select(d => d.texture.name));
-		Assert.Equal(new Rect(738, 48, 4, 4), GUI.draws[1].rect);
+		Assert.Equal(new Rect(1360, 0, 240, 240), GUI.draws[0].rect);
+		Assert.Equal(new Rect(1360, 0, 240, 240), GUI.draws[2].rect);
 		Assert.Equal(90f, GUI.draws[2].turn);
+		Blip(1476, 74);
 		Player.rotation = Quaternion.Euler(0, 90, 0);
 		Do("wait 0.02");
-		Assert.Equal(728f, GUI.draws[1].rect.x, 3);
-		Assert.Equal(58f, GUI.draws[1].rect.y, 3);
+		Blip(1434, 116);
 		Assert.Equal(0f, GUI.draws[2].turn, 3);
+	}
+
+	static void Blip(float x, float y)
+	{
+		Rect r = GUI.draws[1].rect;
+		Assert.Equal(new[] { x, y, 8, 8 }, new[] { r.x, r.y, r.width, r.height }, (a, b) => System.Math.Abs(a - b) < 1e-3);
 	}
 
 	[Fact]
