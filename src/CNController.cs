@@ -183,6 +183,7 @@ public class CNController : MonoBehaviour,IMyAction
             transform.position += aerialvel * Time.deltaTime;
 
         }
+        grounded = false;
     }
     IEnumerator WalkOnCMap()
     {
@@ -202,8 +203,8 @@ public class CNController : MonoBehaviour,IMyAction
     void OnCollisionStay(Collision col)
     {
 
-        // Nothing in this class clears grounded except a jump, so it stays true after walking off
-        // an edge.
+        // FixedUpdate clears grounded after each step, so it stays true only while a contact goes
+        // on.
         grounded = true;
 
 
@@ -401,6 +402,7 @@ public class CNController : MonoBehaviour,IMyAction
         // HP is saved here, but the damage path does not save it, so a restored value can be
         // higher than the live one.
         PlayerPrefs.SetInt("HP", StaticManager.HP);
+        PlayerPrefs.SetInt("numEmergency", StaticManager.numEmergency);
         PlayerPrefs.Save();
         rectHP.localScale = new Vector3((float)StaticManager.HP / (float)1600, 1f, 1f);
         textCoins.text = "" + StaticManager.coins;

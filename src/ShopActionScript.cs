@@ -566,7 +566,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 			toast.SetActive(false);
 		}
 		if (drawLoading) {
-			spriteLoad.Rotate(new Vector3(0,0,-Time.time));
+			spriteLoad.Rotate(new Vector3(0,0,-360*Time.deltaTime));
 		}
 	}
 
