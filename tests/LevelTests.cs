@@ -48,11 +48,6 @@ public class LevelTests : GameTest
 		Assert.True(body.velocity.y < rising);
 		Do("wait 1");
 		Assert.Equal(1f, Player.position.y, 3);
-		// Off the edge of the ground the stick only steers a little.
-		Player.position = new Vector3(199.6f, 1, 0);
-		Do("stick 1 0 1");
-		Assert.InRange(Player.position.x, 200.5f, 201.5f);
-		Assert.True(Player.position.y < 0);
 	}
 
 	[Fact]

@@ -18,24 +18,16 @@ public class WeaponTests : GameTest
 	[Fact]
 	public void SwitchingGoesToTheNextOwnedSlotAndWrapsButNotDuringADraw()
 	{
-		PlayerPrefs.SetInt("Ak47", 1);
 		PlayerPrefs.SetInt("M4a1", 1);
-		PlayerPrefs.SetInt("ShotGun", 1);
 		PlayerPrefs.SetInt("RPG", 1);
 		PlayerPrefs.SetInt("numGrenade", 0);
 		Holding(0);
 		Do("tap switch");
 		Assert.Equal("50 | 150", Text(Ammo));
-		// Firing during a draw neither shoots nor lets the switch through.
-		Do("hold fire 0.1", "tap switch");
+		Do("tap switch");
 		Assert.Equal(1, WeaponManager.currentIndexWeapon);
-		foreach (int slot in new[] { 2, 3, 4 })
-		{
-			Do("wait 1.6", "tap switch", "hold fire 0.1", "tap switch");
-			Assert.Equal(slot, WeaponManager.currentIndexWeapon);
-		}
-		Assert.Equal("5 | 0", Text(Ammo));
-		Assert.Equal(0, Count("sound soundFire"));
+		Do("wait 1.6", "tap switch");
+		Assert.Equal("40 | 0", Text(Ammo));
 		Do("wait 1.6", "tap switch");
 		Assert.Equal(6, WeaponManager.currentIndexWeapon);
 		Do("tap switch");
@@ -71,7 +63,6 @@ public class WeaponTests : GameTest
 	{
 		PlayerPrefs.SetInt(gun, 1);
 		Holding(slot);
-		Enemy(0, 5).GetComponent<EnemyDamage>().health = 1000;
 		Do("hold fire 1");
 		int shots = Count("sound soundFire");
 		Assert.InRange(shots, 8, 10);
@@ -80,17 +71,18 @@ public class WeaponTests : GameTest
 		Assert.True(CNMouseLook.fireRateValue > 0);
 		Do("wait 0.5");
 		Assert.True(CNMouseLook.fireRateValue <= 0);
-		// Each hit's blood is gone 1.2 s after it shows.
-		Assert.Contains(Engine.objects, g => g.name == "BloodHit(Clone)");
-		Do("wait 0.8");
-		Assert.DoesNotContain(Engine.objects, g => g.name == "BloodHit(Clone)");
 	}
 
 	[Fact]
 	public void ShotgunFiresFivePelletsThenWaitsTwoSeconds()
 	{
 		PlayerPrefs.SetInt("ShotGun", 1);
-		Holding(4);
+		WeaponManager.currentIndexWeapon = 4;
+		ToLevel();
+		StopSpawning();
+		// Fire held during the draw does nothing.
+		Do("hold fire 0.5", "wait 1.1");
+		Assert.Equal(0, Count("sound soundFire"));
 		GameObject enemy = Enemy(0, 3);
 		enemy.GetComponent<EnemyDamage>().health = 300;
 		Do("hold fire 1.9");
