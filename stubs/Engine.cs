@@ -210,6 +210,9 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>()) if (mb.started && Runs(mb)) Call(mb, name);
 		}
 
+		/// <summary>Whether game time has reached the moment, within float rounding.</summary>
+		static bool Due(double at) { return Time.now + 1e-5 >= at; }
+
 		/// <summary>One frame of 0.02 s of game time times Time.timeScale, in Unity's order.</summary>
 		public static void Frame()
 		{
@@ -231,7 +234,7 @@ namespace UnityEngine
 			foreach (Behaviour b in Live<Behaviour>()) if (Runs(b)) b.Tick();
 			foreach (MonoBehaviour mb in Live<MonoBehaviour>())
 				foreach (Routine r in mb.routines.ToList())
-					if (mb.gameObject.inScene && mb.routines.Contains(r) && r.frame < Time.frameCount && Time.now + 1e-5 >= r.wake)
+					if (mb.gameObject.inScene && mb.routines.Contains(r) && r.frame < Time.frameCount && Due(r.wake))
 						Advance(mb, r);
 			Each("LateUpdate");
 			GUI.draws.Clear();
@@ -242,7 +245,7 @@ namespace UnityEngine
 					GUI.turn = 0;
 					Call(mb, "OnGUI");
 				}
-			foreach (var d in destroyQueue.Where(d => Time.now + 1e-5 >= d.at).ToList())
+			foreach (var d in destroyQueue.Where(d => Due(d.at)).ToList())
 			{
 				Kill(d.obj);
 				destroyQueue.Remove(d);
