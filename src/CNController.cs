@@ -344,9 +344,9 @@ public class CNController : MonoBehaviour,IMyAction
         // At full HP the button buys one emergency kit for 1000 coins instead of using one.
         if (StaticManager.HP == 1600)
         {
-            if (StaticManager.coins >= 1000)
+            if (StaticManager.coins >= ShopActionScript.FIST_AID_KIT_PRICE)
             {
-                StaticManager.coins -= 1000;
+                StaticManager.coins -= ShopActionScript.FIST_AID_KIT_PRICE;
 				StaticManager.numEmergency++;
                 PlayerPrefs.SetInt("coins", StaticManager.coins);
                 PlayerPrefs.Save();
@@ -371,9 +371,9 @@ public class CNController : MonoBehaviour,IMyAction
 		if (StaticManager.numEmergency <= 0)
         {
             
-            if (StaticManager.coins >= 1000)
+            if (StaticManager.coins >= ShopActionScript.FIST_AID_KIT_PRICE)
             {
-                StaticManager.coins -= 1000;
+                StaticManager.coins -= ShopActionScript.FIST_AID_KIT_PRICE;
                 StaticManager.numEmergency++;
                 PlayerPrefs.SetInt("coins", StaticManager.coins);
                 PlayerPrefs.Save();
@@ -430,20 +430,20 @@ public class CNController : MonoBehaviour,IMyAction
         {
 
             case 1:
-                if (StaticManager.coins >= (300))
+                if (StaticManager.coins >= ShopActionScript.PISTOL_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 300;
+                    StaticManager.coins -= ShopActionScript.PISTOL_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numBulletPistol += 30;
+                    StaticManager.numBulletPistol += ShopActionScript.MAG_PISTOL_BULLET;
                     PlayerPrefs.SetInt("numBulletPistol", StaticManager.numBulletPistol);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 
-                    showToast("+ " + 30 + " Pistol bullet!");
+                    showToast("+ " + ShopActionScript.MAG_PISTOL_BULLET + " Pistol bullet!");
                     // Reaches only the weapon held now; other weapons read the saved total when
                     // next drawn.
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 30,SendMessageOptions.DontRequireReceiver);
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_PISTOL_BULLET, SendMessageOptions.DontRequireReceiver);
                     
                 }
                 else
@@ -452,18 +452,18 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 2:
-                if (StaticManager.coins >= (400))
+                if (StaticManager.coins >= ShopActionScript.AKA47_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 400;
+                    StaticManager.coins -= ShopActionScript.AKA47_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numBulletAka47 += 40;
+                    StaticManager.numBulletAka47 += ShopActionScript.MAG_AKA47_BULLET;
                     PlayerPrefs.SetInt("numBulletAka47", StaticManager.numBulletAka47);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 
-                    showToast("+ " + 40 + " Aka47 bullet!");
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 40, SendMessageOptions.DontRequireReceiver);
+                    showToast("+ " + ShopActionScript.MAG_AKA47_BULLET + " Aka47 bullet!");
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_AKA47_BULLET, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
@@ -471,18 +471,18 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 3:
-                if (StaticManager.coins >= (420))
+                if (StaticManager.coins >= ShopActionScript.M4A1_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 420;
+                    StaticManager.coins -= ShopActionScript.M4A1_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numBulletM4a1 += 50;
+                    StaticManager.numBulletM4a1 += ShopActionScript.MAG_M4A1_BULLET;
                     PlayerPrefs.SetInt("numBulletM4a1", StaticManager.numBulletM4a1);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 
-                    showToast("+ " + 50 + " M4a1 bullet!");
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 50, SendMessageOptions.DontRequireReceiver);
+                    showToast("+ " + ShopActionScript.MAG_M4A1_BULLET + " M4a1 bullet!");
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_M4A1_BULLET, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
@@ -490,18 +490,18 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 4:
-                if (StaticManager.coins >= (380))
+                if (StaticManager.coins >= ShopActionScript.SHOTGUN_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 380;
+                    StaticManager.coins -= ShopActionScript.SHOTGUN_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numBulletShotGun += 5;
+                    StaticManager.numBulletShotGun += ShopActionScript.MAG_SHOTGUN_BULLET;
                     PlayerPrefs.SetInt("numBulletShotGun", StaticManager.numBulletShotGun);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 
-                    showToast("+ " + 5 + " bullet for shotgun !");
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 5, SendMessageOptions.DontRequireReceiver);
+                    showToast("+ " + ShopActionScript.MAG_SHOTGUN_BULLET + " bullet for shotgun !");
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_SHOTGUN_BULLET, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
@@ -509,17 +509,17 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 5:
-                if (StaticManager.coins >= (400))
+                if (StaticManager.coins >= ShopActionScript.SNIPER_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 400;
+                    StaticManager.coins -= ShopActionScript.SNIPER_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numBulletSniper += 6;
+                    StaticManager.numBulletSniper += ShopActionScript.MAG_SNIPER_BULLET;
                     textCoins.text = "" + StaticManager.coins;
                     PlayerPrefs.SetInt("numBulletSniper", StaticManager.numBulletSniper);
                     PlayerPrefs.Save();
-                    showToast("+ " + 6 + " bullet for awp sniper !");
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 6, SendMessageOptions.DontRequireReceiver);
+                    showToast("+ " + ShopActionScript.MAG_SNIPER_BULLET + " bullet for awp sniper !");
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_SNIPER_BULLET, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
@@ -527,18 +527,18 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 6:
-                if (StaticManager.coins >= (800))
+                if (StaticManager.coins >= ShopActionScript.RPG_BULLET_PRICE)
                 {
-                    StaticManager.coins -= 800;
+                    StaticManager.coins -= ShopActionScript.RPG_BULLET_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
-                    StaticManager.numMissile += 1;
+                    StaticManager.numMissile += ShopActionScript.MAG_RPG_BULLET;
                     PlayerPrefs.SetInt("numMissile", StaticManager.numMissile);
                     PlayerPrefs.Save();
                     textCoins.text = "" + StaticManager.coins;
 
-                    showToast("+ " + 1 + " rocket for RPG !");
-                    WeaponManager.currentWeapon.SendMessage("addNewBullet", 1, SendMessageOptions.DontRequireReceiver);
+                    showToast("+ " + ShopActionScript.MAG_RPG_BULLET + " rocket for RPG !");
+                    WeaponManager.currentWeapon.SendMessage("addNewBullet", ShopActionScript.MAG_RPG_BULLET, SendMessageOptions.DontRequireReceiver);
                 }
                 else
                 {
@@ -546,9 +546,9 @@ public class CNController : MonoBehaviour,IMyAction
                 }
                 break;
             case 7:
-                if (StaticManager.coins >= (1000))
+                if (StaticManager.coins >= ShopActionScript.GRENADE_PRICE)
                 {
-                    StaticManager.coins -= 1000;
+                    StaticManager.coins -= ShopActionScript.GRENADE_PRICE;
                     PlayerPrefs.SetInt("coins", StaticManager.coins);
                     PlayerPrefs.Save();
 

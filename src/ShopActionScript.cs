@@ -335,8 +335,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 	{
 		if (StaticManager.coins >= SHOTGUN_BULLET_PRICE)
 		{
-			// This literal 5 matches MAG_SHOTGUN_BULLET; keep the two in step if either changes.
-			StaticManager.numBulletShotGun += 5;
+			StaticManager.numBulletShotGun += MAG_SHOTGUN_BULLET;
 			StaticManager.coins -= SHOTGUN_BULLET_PRICE;
 
 			textCoins.text = "" + StaticManager.coins;
@@ -386,8 +385,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 	
 	public void buySniperBullet()
 	{
-		// This literal 400 is the same as SNIPER_BULLET_PRICE.
-		if (StaticManager.coins >= 400)
+		if (StaticManager.coins >= SNIPER_BULLET_PRICE)
 		{
 			StaticManager.numBulletSniper += MAG_SNIPER_BULLET;
 			StaticManager.coins -= SNIPER_BULLET_PRICE;
@@ -439,8 +437,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 
 	public void buyAka47RDBullet()
 	{
-		// This literal 400 is the same as AKA47_BULLET_PRICE.
-		if (StaticManager.coins >= 400)
+		if (StaticManager.coins >= AKA47_BULLET_PRICE)
 		{
 			StaticManager.numBulletAka47 += MAG_AKA47_BULLET;
 			StaticManager.coins -= AKA47_BULLET_PRICE;
@@ -488,8 +485,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 	
 	public void buyRPGBullet()
 	{
-		// This literal 800 is the same as RPG_BULLET_PRICE.
-		if (StaticManager.coins >= 800)
+		if (StaticManager.coins >= RPG_BULLET_PRICE)
 		{
 			StaticManager.numMissile += MAG_RPG_BULLET;
 			StaticManager.coins -= RPG_BULLET_PRICE;
