@@ -344,9 +344,9 @@ public class CNController : MonoBehaviour,IMyAction
         // At full HP the button buys one emergency kit for 1000 coins instead of using one.
         if (StaticManager.HP == 1600)
         {
-            if (StaticManager.coins >= ShopActionScript.FIST_AID_KIT_PRICE)
+            if (StaticManager.coins >= ShopActionScript.FIRST_AID_KIT_PRICE)
             {
-                StaticManager.coins -= ShopActionScript.FIST_AID_KIT_PRICE;
+                StaticManager.coins -= ShopActionScript.FIRST_AID_KIT_PRICE;
 				StaticManager.numEmergency++;
                 PlayerPrefs.SetInt("coins", StaticManager.coins);
                 PlayerPrefs.Save();
@@ -371,9 +371,9 @@ public class CNController : MonoBehaviour,IMyAction
 		if (StaticManager.numEmergency <= 0)
         {
             
-            if (StaticManager.coins >= ShopActionScript.FIST_AID_KIT_PRICE)
+            if (StaticManager.coins >= ShopActionScript.FIRST_AID_KIT_PRICE)
             {
-                StaticManager.coins -= ShopActionScript.FIST_AID_KIT_PRICE;
+                StaticManager.coins -= ShopActionScript.FIRST_AID_KIT_PRICE;
                 StaticManager.numEmergency++;
                 PlayerPrefs.SetInt("coins", StaticManager.coins);
                 PlayerPrefs.Save();

@@ -13,7 +13,7 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 	/// Ammo constants pair a price with a magazine size; for example one pistol purchase costs 300
 	/// coins and adds 30 rounds.
 	/// </summary>
-	public const int FIST_AID_KIT_PRICE = 1000;
+	public const int FIRST_AID_KIT_PRICE = 1000;
 	public const int PISTOL_BULLET_PRICE = 300;
 	public const int MAG_PISTOL_BULLET = 30;
 
@@ -227,10 +227,10 @@ public class ShopActionScript : MonoBehaviour , IMyAction
 
 	public void buyFirstAidKit()
 	{
-		if (StaticManager.coins >= FIST_AID_KIT_PRICE)
+		if (StaticManager.coins >= FIRST_AID_KIT_PRICE)
 		{
 			StaticManager.numEmergency += 1;
-			StaticManager.coins -= FIST_AID_KIT_PRICE;
+			StaticManager.coins -= FIRST_AID_KIT_PRICE;
 
 			textNumFirstAidKit.GetComponent<Text>().text = "" + StaticManager.numEmergency;
 			textCoins.text = "" + StaticManager.coins;
