@@ -87,7 +87,7 @@ public static class Program
 
 	static TouchZone Zone(string name)
 	{
-		int id = name == "jump" ? 1 : name == "switch" ? 2 : name == "fire" ? 3 : int.Parse(name);
+		int id = name == "jump" ? CNController.ZONE_JUMP : name == "switch" ? CNController.ZONE_SWITCH : name == "fire" ? CNController.ZONE_FIRE : int.Parse(name);
 		return Controller().GetZone(id);
 	}
 

@@ -73,7 +73,7 @@ public class AKA47 : MonoBehaviour
 
     bool flag =false;
     public const int ZONE_FIRE = 3;
-    public const int ZONE_RELOAD = 2;
+    public const int ZONE_SWITCH = 2;
 
 
     void Start()

@@ -49,7 +49,7 @@ public class CNController : MonoBehaviour,IMyAction
     public AudioClip[] concrete;
 
     public const int ZONE_JUMP = 1;
-    public const int ZONE_RELOAD = 2;
+    public const int ZONE_SWITCH = 2;
     public const int ZONE_FIRE = 3;
 
 
@@ -158,7 +158,7 @@ public class CNController : MonoBehaviour,IMyAction
             // jump force act through the Rigidbody.
             transform.position += movemen * Time.deltaTime;
 
-            TouchZone z_jump = touchCtrl.GetZone(1);
+            TouchZone z_jump = touchCtrl.GetZone(ZONE_JUMP);
 
             // The downward ray confirms real ground under the feet, because grounded is set by any
             // collision contact, including walls.

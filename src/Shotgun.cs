@@ -74,9 +74,9 @@ public class ShotGun : MonoBehaviour
 	
 	void Update()
 	{
-		// Touch zone 3 is the fire button. Holding it fires again as soon as isFire clears, so a
-		// held press gives one shot per two-second cycle.
-		TouchZone	zone	= touchCtrl.GetZone (3);
+		// Holding the fire zone fires again as soon as isFire clears, so a held press gives one shot
+		// per two-second cycle.
+		TouchZone	zone	= touchCtrl.GetZone (WeaponPistolAndScar.ZONE_FIRE);
 		if (zone.UniPressed ()) {
 			if (!isFire){
 				fireSemi ();

@@ -101,10 +101,9 @@ public class WeaponManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// The reload zone doubles as the switch button. It only switches while canChangeWP is set,
-		// and draw animations clear that flag.
-		TouchZone zoneReload = touchCtrl.GetZone(WeaponPistolAndScar.ZONE_RELOAD);
-		if (zoneReload.JustUniPressed(false, true) && StaticManager.canChangeWP) {
+		// It only switches while canChangeWP is set, and draw animations clear that flag.
+		TouchZone zoneSwitch = touchCtrl.GetZone(WeaponPistolAndScar.ZONE_SWITCH);
+		if (zoneSwitch.JustUniPressed(false, true) && StaticManager.canChangeWP) {
 			changeWeapon();
 		}
 	}

@@ -25,7 +25,7 @@ public class WeaponPistolAndScar : MonoBehaviour {
 	/// Touch zone indices in the TouchController, also read by the other weapon scripts.
 	/// </summary>
 	public const int ZONE_FIRE = 3;
-	public const int ZONE_RELOAD = 2;
+	public const int ZONE_SWITCH = 2;
 
 	
 	//Attributes
