@@ -221,7 +221,7 @@ public class AKA47 : MonoBehaviour
                 if (hit.transform.tag == "Terrain")
                 {
 
-                    GameObject mark = (GameObject)Instantiate(untagged, point, bulletRotation);
+                    GameObject mark = Instantiate(untagged, point, bulletRotation);
 
                     hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 
@@ -234,7 +234,7 @@ public class AKA47 : MonoBehaviour
                     hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 
 
-                    GameObject Bl = (GameObject)Instantiate(Blood, point, bulletRotation);
+                    GameObject Bl = Instantiate(Blood, point, bulletRotation);
                     Destroy(Bl, 1.2f);
                 }
             }

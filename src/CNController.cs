@@ -121,7 +121,7 @@ public class CNController : MonoBehaviour,IMyAction
         textHPInc.text = "" + StaticManager.numEmergency;
         textCoins.text = "" + StaticManager.coins;
         textHP.text = "" + StaticManager.HP+ "/1600";
-        rectHP.localScale = new Vector3((float)StaticManager.HP / (float)1600, 1f, 1f);
+        rectHP.localScale = new Vector3((float)StaticManager.HP / 1600, 1f, 1f);
         // Registers this object with the purchase handler, which reports back through actDone and
         // actFalied.
         StaticManager.myIAP.setObjRefrense(this);
@@ -133,8 +133,7 @@ public class CNController : MonoBehaviour,IMyAction
     {
         if (grounded)
         {
-            TouchStick st_pos = touchCtrl.GetStick(0);
-            Vector2 locs = st_pos.GetVec();
+            Vector2 locs = touchCtrl.GetStick(0).GetVec();
             float inputX = locs.x;
             float inputZ = locs.y;
 
@@ -176,8 +175,7 @@ public class CNController : MonoBehaviour,IMyAction
         else
         {
             // Aerial Control
-            TouchStick st_pos = touchCtrl.GetStick(0);
-            Vector2 locs = st_pos.GetVec();
+            Vector2 locs = touchCtrl.GetStick(0).GetVec();
             Vector3 aerialvel = new Vector3(locs.x, 0, locs.y);
             aerialvel = transformCam.TransformDirection(aerialvel) * inAirControl;
             transform.position += aerialvel * Time.deltaTime;
@@ -260,7 +258,7 @@ public class CNController : MonoBehaviour,IMyAction
         // HP is out of a fixed 1600; the bar's x scale is HP/1600, e.g. 400 HP gives 0.25.
         StaticManager.HP -= dam;
         textHP.text = "" + StaticManager.HP + "/1600";
-        rectHP.localScale = new Vector3((float)StaticManager.HP / (float)1600, 1f, 1f);
+        rectHP.localScale = new Vector3((float)StaticManager.HP / 1600, 1f, 1f);
 
         if (StaticManager.HP <= 0)
         {
@@ -404,7 +402,7 @@ public class CNController : MonoBehaviour,IMyAction
         PlayerPrefs.SetInt("HP", StaticManager.HP);
         PlayerPrefs.SetInt("numEmergency", StaticManager.numEmergency);
         PlayerPrefs.Save();
-        rectHP.localScale = new Vector3((float)StaticManager.HP / (float)1600, 1f, 1f);
+        rectHP.localScale = new Vector3((float)StaticManager.HP / 1600, 1f, 1f);
         textCoins.text = "" + StaticManager.coins;
         textHPInc.text = "" + StaticManager.numEmergency;
         textHP.text = "" + StaticManager.HP + "/1600";

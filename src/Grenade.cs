@@ -68,7 +68,7 @@ public class Grenade : MonoBehaviour {
 	
 	private IEnumerator MeleeAttackHit() {
 		Vector3 direction = transform.TransformDirection(0,0,1);
-		GameObject instantGrenade = (GameObject)Instantiate (grenade, posThrow.position, posThrow.rotation);
+		GameObject instantGrenade = Instantiate (grenade, posThrow.position, posThrow.rotation);
 		// Push of 220 along the facing direction plus 50 upward.
 		instantGrenade.GetComponent<Rigidbody> ().AddForce (direction * 220 + new Vector3(0,50,0));
 		// Keeps the spawned grenade from colliding with the thrower. Both objects need a

@@ -64,7 +64,7 @@ public class Knife : MonoBehaviour {
 					hit.rigidbody.AddForceAtPosition(force * direction, hit.point);
 				}
 				if (hit.transform.tag == "Terrain") {
-					GameObject bulletImpact = (GameObject)Instantiate(meleeHitUntagged, hitPoint, impactObjectRotation);
+					GameObject bulletImpact = Instantiate(meleeHitUntagged, hitPoint, impactObjectRotation);
 					bulletImpact.transform.position = hit.point;
 					// Lifts the mark 0.02 units off the surface along the hit normal.
 					bulletImpact.transform.localPosition += 0.02f * hit.normal; 

@@ -167,7 +167,7 @@ public class Pistol : MonoBehaviour
 			{
 				Vector3 point = hitInfo.point;
 				Quaternion rot = Quaternion.FromToRotation(Vector3.forward, hitInfo.normal);
-				if ((bool)hitInfo.rigidbody)
+				if (hitInfo.rigidbody)
 				{
 					hitInfo.rigidbody.AddForceAtPosition(force * direction, hitInfo.point);
 				}

@@ -25,7 +25,7 @@ public class RocketLauncherCS : MonoBehaviour
         // sooner do nothing.
         if (Time.time > reloadTime + lastShot)
         {
-            Rigidbody instantiatedProjectile = (Rigidbody) Instantiate
+            Rigidbody instantiatedProjectile = Instantiate
 
                 (projectile, posShoot.position, transform.rotation);
 

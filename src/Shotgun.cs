@@ -156,7 +156,7 @@ public class ShotGun : MonoBehaviour
 				
 				if(hitray.transform.tag == "Terrain")																			// If the object that we hit is the terrain.
 				{
-					GameObject go = (GameObject) Instantiate(untagged, pos, normalRotation);					// Instantiate the "untagged" prefab at the impact point, with the correct rotation.
+					GameObject go = Instantiate(untagged, pos, normalRotation);					// Instantiate the "untagged" prefab at the impact point, with the correct rotation.
 					hitray.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 					// Parenting the impact effect to the hit object makes it follow that object.
 					go.transform.parent = hitray.transform;
@@ -166,7 +166,7 @@ public class ShotGun : MonoBehaviour
 					// Each pellet that hits sends its own damage, so five hits on one enemy
 					// deliver 5 × 50 = 250.
 					hitray.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
-					GameObject blood = (GameObject) Instantiate(Blood, pos, normalRotation);
+					GameObject blood = Instantiate(Blood, pos, normalRotation);
 					Destroy(blood, 1.2f);
 				}
 			}

@@ -92,9 +92,7 @@ public class SpawEnemy : MonoBehaviour {
 					// Later delays for this type are 4–20 s.
 					nextTimeRandom1 = Random.Range (1f, 5f)*4f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen1, v3, Quaternion.identity);
+					Instantiate (objectGen1, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy1--;
 				}
 			}
@@ -107,9 +105,7 @@ public class SpawEnemy : MonoBehaviour {
 					time2 = 0f;
 					nextTimeRandom2 = Random.Range (1f, 5f)*4f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen2, v3, Quaternion.identity);
+					Instantiate (objectGen2, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy2--;
 				}
 			}
@@ -123,9 +119,7 @@ public class SpawEnemy : MonoBehaviour {
 					// Later delays for this type are 9–36 s.
 					nextTimeRandom3 = Random.Range (2f, 8f)*4.5f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen3, v3, Quaternion.identity);
+					Instantiate (objectGen3, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy3--;
 				}
 			}
@@ -138,9 +132,7 @@ public class SpawEnemy : MonoBehaviour {
 					time4 = 0f;
 					nextTimeRandom4 = Random.Range (2f, 8f)*4.5f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen4, v3, Quaternion.identity);
+					Instantiate (objectGen4, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy4--;
 				}
 			}
@@ -154,9 +146,7 @@ public class SpawEnemy : MonoBehaviour {
 					// Later delays for this type are 10–40 s.
 					nextTimeRandom5 = Random.Range (2f, 8f)*5f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen5, v3, Quaternion.identity);
+					Instantiate (objectGen5, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy5--;
 				}
 			}
@@ -170,9 +160,7 @@ public class SpawEnemy : MonoBehaviour {
 					// Later delays for this type are 12–60 s.
 					nextTimeRandom6 = Random.Range (2f, 10f)*6f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen6, v3, Quaternion.identity);
+					Instantiate (objectGen6, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy6--;
 				}
 			}
@@ -185,9 +173,7 @@ public class SpawEnemy : MonoBehaviour {
 					time7 = 0f;
 					nextTimeRandom7 = Random.Range (2f, 10f)*6f;
 
-					Vector3 v3;
-					v3 = (randomPos.GetChild(Random.Range (0, randomPos.transform.childCount))).position;
-					GameObject go = (GameObject)Instantiate (objectGen7, v3, Quaternion.identity);
+					Instantiate (objectGen7, randomPos.GetChild (Random.Range (0, randomPos.childCount)).position, Quaternion.identity);
 					numEnemy7--;
 				}
 			}

@@ -144,7 +144,7 @@ public class WeaponPistolAndScar : MonoBehaviour {
 			Vector3 hitPoint = hit.point;
 			Quaternion impactObjectRotation = Quaternion.FromToRotation (Vector3.forward, hit.normal);
 			if (hit.transform.tag == "Terrain") {
-				GameObject bulletImpact = (GameObject)Instantiate(untagged, hitPoint, impactObjectRotation);
+				GameObject bulletImpact = Instantiate(untagged, hitPoint, impactObjectRotation);
 				hit.collider.SendMessageUpwards ("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 				bulletImpact.transform.parent = hit.transform;
 			}
