@@ -234,8 +234,8 @@ public class AKA47 : MonoBehaviour
                     hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 
 
-                    GameObject Bl = Instantiate(Blood, point, bulletRotation);
-                    Destroy(Bl, 1.2f);
+                    GameObject blood = Instantiate(Blood, point, bulletRotation);
+                    Destroy(blood, 1.2f);
                 }
             }
 

@@ -67,7 +67,7 @@ public class CNController : MonoBehaviour,IMyAction
     public static Text textLevel;
 
     public static Text textEnemy;
-    public static GameObject ammorInfo;
+    public static GameObject ammoInfo;
 
     public  GameObject textToast;
 
@@ -113,8 +113,8 @@ public class CNController : MonoBehaviour,IMyAction
         textToast = transformHub.Find("TextToast").gameObject;
         textToast.SetActive(false);
 
-        ammorInfo = transformHub.Find("Bullet").gameObject;
-        textAmmo = ammorInfo.transform.Find("Text").gameObject.GetComponent<Text>();
+        ammoInfo = transformHub.Find("Bullet").gameObject;
+        textAmmo = ammoInfo.transform.Find("Text").gameObject.GetComponent<Text>();
 
         textEnemy.text = "Enemy : " + StaticManager.numEnemy;
         textLevel.text = "Level " + StaticManager.level;
@@ -145,17 +145,17 @@ public class CNController : MonoBehaviour,IMyAction
             // If both horizontal and vertical are used simultaneously, limit speed (if allowed), so the total doesn't exceed normal move speed
             float inputModifyFactor = (inputX != 0.0f && inputZ != 0.0f && limitDiagonalSpeed) ? .7071f : 1.0f;
 
-            Vector3 movemen = new Vector3(inputX * inputModifyFactor, 0, inputZ * inputModifyFactor);
+            Vector3 movement = new Vector3(inputX * inputModifyFactor, 0, inputZ * inputModifyFactor);
 
-            movemen = transformCam.TransformDirection(movemen);
+            movement = transformCam.TransformDirection(movement);
 
-            movemen *= speed;
+            movement *= speed;
             // Vertical motion is dropped after the camera rotation so looking up or down does not
             // lift or sink the player.
-            movemen.y = 0;
+            movement.y = 0;
             // Moves the transform directly instead of setting velocity, so only gravity and the
             // jump force act through the Rigidbody.
-            transform.position += movemen * Time.deltaTime;
+            transform.position += movement * Time.deltaTime;
 
             TouchZone z_jump = touchCtrl.GetZone(ZONE_JUMP);
 
@@ -286,11 +286,11 @@ public class CNController : MonoBehaviour,IMyAction
 
             // Every enemy must have a stopAttack receiver, because SendMessage here requires one
             // and logs an error if missing.
-            GameObject[] arrayTerrorits = GameObject.FindGameObjectsWithTag("Enemy");
+            GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
 
-            foreach (GameObject te in arrayTerrorits)
+            foreach (GameObject enemy in enemies)
             {
-                te.SendMessage("stopAttack");
+                enemy.SendMessage("stopAttack");
             }
             StartCoroutine(showGameOver());
         }

@@ -58,7 +58,7 @@ public class Grenade : MonoBehaviour {
 		weaponAnim.GetComponent<Animation>().Play(Throw, PlayMode.StopAll);
 		transform.parent.GetComponent<AudioSource>().PlayOneShot(soundAxeSlash);
 		yield return new WaitForSeconds(0.1f);
-		StartCoroutine("MeleeAttackHit");
+		StartCoroutine("SpawnGrenade");
 		yield return new WaitForSeconds(0.5f);
 		weaponAnim.GetComponent<Animation>().CrossFade(idleAnim);
 		inAttack = false;
@@ -66,7 +66,7 @@ public class Grenade : MonoBehaviour {
 		StaticManager.numGrenade -= 1;
 	}
 	
-	private IEnumerator MeleeAttackHit() {
+	private IEnumerator SpawnGrenade() {
 		Vector3 direction = transform.TransformDirection(0,0,1);
 		GameObject instantGrenade = Instantiate (grenade, posThrow.position, posThrow.rotation);
 		// Push of 220 along the facing direction plus 50 upward.

@@ -62,8 +62,8 @@ public class MyBullet : MonoBehaviour
 			}
 			// Rocket damage reaches every collider inside radius around the bullet, not only the
 			// one hit; only colliders tagged Terrain are left out.
-			Collider[] array = Physics.OverlapSphere(mTransform.position, radius);
-			foreach (Collider collider in array)
+			Collider[] colliders = Physics.OverlapSphere(mTransform.position, radius);
+			foreach (Collider collider in colliders)
 			{
 				if (collider.tag != "Terrain")
 				{

@@ -32,8 +32,8 @@ public class PlayerDamageNew : MonoBehaviour
 
         StaticManager.HP -= damage;
         GetComponent<AudioSource>().PlayOneShot(painSound, 1.0f);
-        Vector3 v3 = transCam.rotation * new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-2, -1.8f), 1);
-        Instantiate(bloodParticle, transform.position + new Vector3(v3.x, 2.5f, v3.z) + v3, transCam.rotation);
+        Vector3 direction = transCam.rotation * new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(-2, -1.8f), 1);
+        Instantiate(bloodParticle, transform.position + new Vector3(direction.x, 2.5f, direction.z) + direction, transCam.rotation);
         // HP is clamped to 0 so the bar and text never show a negative value.
         if (StaticManager.HP <= 0)
         {
@@ -63,9 +63,9 @@ public class PlayerDamageNew : MonoBehaviour
             gameObject.GetComponentsInChildren(typeof (MonoBehaviour));
         foreach (Component component in components)
         {
-            var x = component as MonoBehaviour;
-            if (x)
-                x.enabled = false;
+            var script = component as MonoBehaviour;
+            if (script)
+                script.enabled = false;
         }
 
         var renderers = gameObject.GetComponentsInChildren<Renderer>();
@@ -77,10 +77,10 @@ public class PlayerDamageNew : MonoBehaviour
         deadReplacement.gameObject.SetActive(true);
         deadReplacement.position = transform.position;
         deadReplacement.rotation = transform.rotation;
-        StartCoroutine(showAds());
+        StartCoroutine(showGameOver());
     }
 
-    IEnumerator showAds()
+    IEnumerator showGameOver()
     {
         // Two seconds lets the death sound and dead body show before the camera is switched off
         // and the game-over panel appears.

@@ -42,7 +42,7 @@ public class Radar : MonoBehaviour
     private float sWidth;
     private float sHeight;
 
-    private Vector3 GUIsF;
+    private Vector3 guiScale;
     private void Start()
     {
         SetMapLocation();
@@ -52,13 +52,13 @@ public class Radar : MonoBehaviour
         // both axes.
         guiRatioX = sWidth / Screen_width * sizegui;
         guiRatioY = sHeight / Screen_height * sizegui;
-        GUIsF = new Vector3(guiRatioX, guiRatioY, 1);
+        guiScale = new Vector3(guiRatioX, guiRatioY, 1);
         StaticManager.getInstance();
     }
 
     private void OnGUI()
     {
-        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, GUIsF);
+        GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, guiScale);
         GUI.DrawTexture(new Rect(mapCenter.x - mapSize / 2, mapCenter.y - mapSize / 2, mapSize, mapSize),
             radarBackground);
         DrawBlipsForEnemies();

@@ -11,7 +11,7 @@ public class SelectLevelScript : MonoBehaviour
         // Unlocked progress is stored per map; with nothing saved, level 1 is unlocked.
         StaticManager.levelPass = PlayerPrefs.GetInt("levelPass" + StaticManager.currentMapIndex, 1);
         Transform panel = GameObject.Find("Canvas").transform.Find("Panel");
-        var limit = 1;
+        var level = 1;
         // Expects children named "Button 0" to "Button 19" under parentList; Find returns null for
         // any missing one, and the call to .gameObject then throws.
         for (int i = 0; i < 20; i++)
@@ -19,17 +19,17 @@ public class SelectLevelScript : MonoBehaviour
             GameObject button = parentList.Find("Button " + i).gameObject;
 
 
-            if (limit <= StaticManager.levelPass)
+            if (level <= StaticManager.levelPass)
             {
                 button.transform.Find("Text").gameObject.SetActive(true);
                 button.transform.Find("Box").gameObject.SetActive(true);
                 button.transform.Find("Lock").gameObject.SetActive(false);
 
-                button.transform.Find("Text").GetComponent<Text>().text = string.Empty + limit;
+                button.transform.Find("Text").GetComponent<Text>().text = string.Empty + level;
                 // Copy into a local so each listener keeps its own level number instead of sharing
                 // the loop variable.
-                int temp = limit;
-                button.GetComponent<Button>().onClick.AddListener(() => playGame(temp));
+                int buttonLevel = level;
+                button.GetComponent<Button>().onClick.AddListener(() => playGame(buttonLevel));
             }
             else
             {
@@ -41,7 +41,7 @@ public class SelectLevelScript : MonoBehaviour
                 button.GetComponent<Button>().onClick.AddListener(() => playGame(1000));
             }
 
-            limit++;
+            level++;
         }
     }
 

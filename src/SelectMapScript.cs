@@ -27,7 +27,7 @@ public class SelectMapScript : MonoBehaviour, IMyAction
 	/// charged.
 	/// </summary>
 	int [] priceMap = new int[] {10000,15000,30000,45000,68000};
-	GameObject [] arrChild;
+	GameObject [] maps;
 	public static event Action showInterstitial;
 	GameObject btnBuyCoins;
 	float scale = 1;
@@ -42,9 +42,9 @@ public class SelectMapScript : MonoBehaviour, IMyAction
 		spriteLoad = GameObject.Find("Canvas").transform.Find ("Image");
 		spriteLoadImage = spriteLoad.Find ("Image");
 		scroll =  GameObject.Find ("Canvas").transform.Find ("MapScroll");
-		arrChild = new GameObject[5];
+		maps = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
-			arrChild[i] = scroll.Find ("map"+(i+1)).gameObject;
+			maps[i] = scroll.Find ("map"+(i+1)).gameObject;
 		}
 		unLockButton = GameObject.Find ("Canvas").transform.Find ("UnLock").gameObject;
 		textCoins = GameObject.Find ("Canvas").transform.Find ("TextCoins").Find ("Image").Find ("Text").gameObject.GetComponent<Text> ();
@@ -122,9 +122,9 @@ public class SelectMapScript : MonoBehaviour, IMyAction
 	}
 	public void updateShowCurrentMap(){
 		for (int i = 0; i < 5; i++) {
-			arrChild[i].SetActive(false);
+			maps[i].SetActive(false);
 		}
-		arrChild [StaticManager.currentMapIndex].SetActive (true);
+		maps [StaticManager.currentMapIndex].SetActive (true);
 	}
 	/// <summary>
 	/// Index is clamped at 4 instead of wrapping, so pressing next on the last map redraws the same

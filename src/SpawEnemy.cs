@@ -182,7 +182,7 @@ public class SpawEnemy : MonoBehaviour {
 }
 
 /// <summary>
-/// Per-level quota for each enemy type. The constructor arguments v1 to v7 match objectGen1 to
+/// Per-level quota for each enemy type. The constructor arguments, in order, match objectGen1 to
 /// objectGen7 in SpawEnemy.
 /// </summary>
 public class structNumberEnemy
@@ -194,14 +194,14 @@ public class structNumberEnemy
 	public int numEnemyRobot;
 	public int numEnemyM1;
 	public int numEnemyM2;
-	public structNumberEnemy (int v1, int v2, int v3, int v4, int v5, int v6, int v7)
+	public structNumberEnemy (int numBeast, int numNormalZombie, int numFastZombie, int numAxeZombie, int numEnemyRobot, int numEnemyM1, int numEnemyM2)
 	{ 
-		numBeast = v1;
-		numNormalZombie = v2;
-		numFastZombie = v3;
-		numAxeZombie = v4;
-		numEnemyRobot = v5;
-		numEnemyM1 = v6;
-		numEnemyM2 = v7;
+		this.numBeast = numBeast;
+		this.numNormalZombie = numNormalZombie;
+		this.numFastZombie = numFastZombie;
+		this.numAxeZombie = numAxeZombie;
+		this.numEnemyRobot = numEnemyRobot;
+		this.numEnemyM1 = numEnemyM1;
+		this.numEnemyM2 = numEnemyM2;
 	}
 }
