@@ -37,6 +37,15 @@ public class LevelTests : GameTest
 	}
 
 	[Fact]
+	public void PushingTheStickStraightAheadRunsWithFootsteps()
+	{
+		ToLevel();
+		Do("stick 0 1 0.5");
+		Assert.Equal("Run", At("FPSController/Player/MainCamera/Weapons").GetComponent<Animation>().current);
+		Assert.Contains("sound step2", log);
+	}
+
+	[Fact]
 	public void JumpingPushesOnlyFromTheGround()
 	{
 		ToLevel();
@@ -149,6 +158,17 @@ public class LevelTests : GameTest
 		Do("call incHP");
 		Assert.True(Shown("Canvas/Shop"));
 		Assert.Equal(0, Time.timeScale);
+	}
+
+	[Fact]
+	public void BuyingAFirstAidKitInALevelShowsTheNewCoins()
+	{
+		ToLevel();
+		Do("call incHP");
+		Assert.Equal("24000", Text("Canvas/Hub/Money/Text"));
+		StaticManager.HP = 1000;
+		Do("call incHP", "call incHP");
+		Assert.Equal("23000", Text("Canvas/Hub/Money/Text"));
 	}
 
 	[Fact]

@@ -16,6 +16,16 @@ public class StaticManagerTests : GameTest
 	}
 
 	[Fact]
+	public void OnlyTheFirstGetInstanceSetsUpTheGame()
+	{
+		StaticManager.level = 3;
+		StaticManager.coins = 123;
+		StaticManager.getInstance();
+		Assert.Equal(3, StaticManager.level);
+		Assert.Equal(123, StaticManager.coins);
+	}
+
+	[Fact]
 	public void WeaponInfoHasFirstRunDefaultsAndReadsBackWhatWasSaved()
 	{
 		StaticManager.getInfoWeapons();

@@ -183,4 +183,16 @@ public class WeaponTests : GameTest
 		Do("call incAmmo");
 		Assert.True(Shown("Canvas/Shop"));
 	}
+
+	[Fact]
+	public void BuyingAGrenadeInALevelAddsAGrenade()
+	{
+		WeaponManager.currentIndexWeapon = 7;
+		ToLevel();
+		Do("call incAmmo");
+		Assert.Equal(2, StaticManager.numGrenade);
+		Assert.Equal(2, PlayerPrefs.GetInt("numGrenade"));
+		Assert.Equal(1, StaticManager.numMissile);
+		Assert.Equal("2", Text(Ammo));
+	}
 }
