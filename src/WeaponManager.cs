@@ -101,7 +101,8 @@ public class WeaponManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-		// It only switches while canChangeWP is set, and draw animations clear that flag.
+		// The switch zone changes weapons only while canChangeWP is set, and draw animations clear
+		// that flag.
 		TouchZone zoneSwitch = touchCtrl.GetZone(WeaponPistolAndScar.ZONE_SWITCH);
 		if (zoneSwitch.JustUniPressed(false, true) && StaticManager.canChangeWP) {
 			changeWeapon();
